@@ -36,8 +36,8 @@ after(async () => {
 
 async function open() {
     const page = await browser.newPage();
-    page.consoleLines = [];
-    page.on('console', message => page.consoleLines.push(message.text()));
+    page.consoleMessages = [];
+    page.on('console', message => page.consoleMessages.push(message));
     await page.goto(url);
     await page.locator('.md-resource-header-template-title', { hasText: 'Resources' }).waitFor();
     return page;
@@ -70,6 +70,10 @@ test('1 show the timeline', async () => {
     assert.deepEqual(shown.days, march(8, 7));
     assert.deepEqual(shown.rows, ['Room 1 3', 'Floor 2 5', 'Room 2 2', 'Room 3 3']);
     assert.deepEqual(shown.events, ['Event 1|Room 1|2026-03-10', 'Event 2|Room 2|2026-03-11', 'Event 2|Room 2|2026-03-12', 'Event 3|Room 3|2026-03-13']);
+    // The settings as the calendar gets them (logged in debug): the colored range's recurrence ends on its until date.
+    const init = page.consoleMessages.find(message => message.text().startsWith('resourceScheduler.initMobiscrollTimeline'));
+    const { recurring } = (await init.args()[3].jsonValue()).colors[0];
+    assert.equal(recurring.until, '2026-03-31T00:00:00');
     await page.close();
 });
 
@@ -188,6 +192,6 @@ test('12 debug output', async () => {
     await page.locator('td[data-mbsc-row="0"][data-mbsc-day="6"]').click();
     await line(page, 'cell 2026-03-14 r1');
     await eventually(() => assert.match(serverOutput.slice(before), /onCellClick --> /));
-    assert.ok(page.consoleLines.some(text => text.startsWith('resourceScheduler.initMobiscrollTimeline')));
+    assert.ok(page.consoleMessages.some(message => message.text().startsWith('resourceScheduler.initMobiscrollTimeline')));
     await page.close();
 });

@@ -92,9 +92,8 @@ namespace LANDELIN.Mobiscroll.Blazor.Components
                 {
                     await StartTimerAsync();
                 }
-                // A second object reference is created here and is never kept or disposed. Passing
-                // null when nobody listens means the header click is not wired back to .NET.
-                await JS.InvokeVoidAsync("initializeCalendarOnClickHeader", OnResourceHeaderClick.HasDelegate ? DotNetObjectReference.Create(this) : null,HeaderText); 
+                // Passing null when nobody listens means the header click is not wired back to .NET.
+                await JS.InvokeVoidAsync("initializeCalendarOnClickHeader", OnResourceHeaderClick.HasDelegate ? dotNetReference : null,HeaderText); 
                 
             }
             await base.OnAfterRenderAsync(firstRender);

@@ -94,10 +94,10 @@ public class SettingsTimeline
     /// The last day of the week. Will be ignored if you've specified it in the seasonStart or seasonEnd.
     /// JavaScript is zero based, 0 = Sunday, 6 = Satuday.
     /// Only relevant if you use days in the view type, and it is not the last day of the week.
-    /// Default: 7
+    /// Default: 6
     /// </summary>
     [JsonPropertyName("endDay")]
-    public int EndDay { get; set; } = 7;
+    public int EndDay { get; set; } = 6;
 
     /// <summary>
     /// Shows an event list below the passed event. Only applies to when the type is set to timeline, and the size is set to 1.
@@ -330,9 +330,9 @@ public class SettingsRecurring
     public DateTime? FromDate { get; set; }
 
     /// <summary>
-    /// 1 5  First allowed date, if not specified - start of recurrence is used.
+    /// 1 5  Last allowed date: the recurrence ends on it.
     /// </summary>
-    [JsonPropertyName("start")]
+    [JsonPropertyName("until")]
     public DateTime? UntilDate { get; set; }
 
     /// <summary>
