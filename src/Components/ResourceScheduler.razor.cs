@@ -12,7 +12,7 @@ namespace LANDELIN.Mobiscroll.Blazor.Components
     /// Blazor wrapper around a script calendar. The host element id, CalendarId, is the key every
     /// script call uses, so each instance must keep a distinct SuffixId.
     /// </summary>
-    public class ResourceScheduler : Microsoft.AspNetCore.Components.ComponentBase, IAsyncDisposable
+    public class ResourceScheduler : ComponentBase, IAsyncDisposable
     {
         [Parameter,EditorRequired]
         public Settings Settings { get; set; } = new();
