@@ -6,7 +6,7 @@ namespace LANDELIN.Mobiscroll.Blazor
         /// Empty on purpose: the class exists only so the namespace compiles, and it renders
         /// nothing.
         /// </summary>
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
         {
         }
     }
