@@ -294,49 +294,49 @@ public class SettingsColor
 public class SettingsRecurring
 {
     /// <summary>
-    /// 1    Single or array with the days on which the event should repeat on. Values: 1-31 for month repeat type, 1-7 for week repeat type.
+    /// Single or array with the days on which the event should repeat on. Values: 1-31 for month repeat type, 1-7 for week repeat type.
     /// </summary>
     [JsonPropertyName("day")]
     public int? Day { get; set; }
 
     /// <summary>
-    /// 3    Single or array with months on which the event should repeat on. Values: 1-12.
+    /// Single or array with months on which the event should repeat on. Values: 1-12.
     /// </summary>
     [JsonPropertyName("month")]
     public int? Month { get; set; }
 
     /// <summary>
-    /// 2    Weeks below which the repetition should be excluded from, works only with "week" repeat type. Values: "SU", "MO", "TU", "WE", "TH", "FR", "SA"
+    /// Weeks below which the repetition should be excluded from, works only with "week" repeat type. Values: "SU", "MO", "TU", "WE", "TH", "FR", "SA"
     /// </summary>
     [JsonPropertyName("weekStart")]
     public string? WeekStart { get; set; }
 
     /// <summary>
-    /// 2    The nth occurrence of the selected weekday in week or month repeat type. Values: any number, negative number means counting from the back.
+    /// The nth occurrence of the selected weekday in week or month repeat type. Values: any number, negative number means counting from the back.
     /// </summary>
     [JsonPropertyName("pos")]
     public int? Pos { get; set; }
 
     /// <summary>
-    /// 1 4  Count of total iterations.
+    /// Count of total iterations.
     /// </summary>
     [JsonPropertyName("count")]
     public int? Count { get; set; }
 
     /// <summary>
-    /// 1 5  The first disallowed iteration.
+    /// The first disallowed iteration.
     /// </summary>
     [JsonPropertyName("from")]
     public DateTime? FromDate { get; set; }
 
     /// <summary>
-    /// 1 5  Last allowed date: the recurrence ends on it.
+    /// Last allowed date: the recurrence ends on it.
     /// </summary>
     [JsonPropertyName("until")]
     public DateTime? UntilDate { get; set; }
 
     /// <summary>
-    /// 2    The amount of "repeat" intervals between different recurrences.
+    /// The amount of "repeat" intervals between different recurrences.
     /// </summary>
     [JsonPropertyName("interval")]
     public int? Interval { get; set; }
